@@ -151,11 +151,11 @@ namespace Inner_Common
         }
 
         /// <summary>
-        /// XOR checksum over all fields. It folds into the current CheckValue instead of starting
-        /// from zero, so calling it twice without resetting changes the result.
+        /// XOR checksum over all fields, starting from zero.
         /// </summary>
         public void RefreshCheckValue()
         {
+            CheckValue = 0;
             CheckValue ^= HeadType;
             CheckValue ^= HeadPos;
             CheckValue ^= HeadHoleColumns;
@@ -195,11 +195,6 @@ namespace Inner_Common
                 CheckValue ^= item;
             }
             CheckValue ^= TemperatureControlType;
-            foreach (var item in DotDescribe)
-            {
-                CheckValue ^= item;
-            }
-            // DotDescribe is folded twice, so its bytes cancel out and do not affect the result.
             foreach (var item in DotDescribe)
             {
                 CheckValue ^= item;
