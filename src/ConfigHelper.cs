@@ -58,7 +58,7 @@ namespace Inner_Common
                         break;
                     // Nested collections are skipped here and only hooked when loaded in
                     // TryGetProfile.
-                    case nameof(ObservableCollection<Single>):
+                    case "ObservableCollection`1":
                         break;
                     default:
                         LogHelper.Instance.WriteInfoLog($"please add {item.PropertyType.FullName}!");
@@ -220,9 +220,7 @@ namespace Inner_Common
                 }
                 else
                 {
-                    // A null current value also returns early, so a property that was never loaded
-                    // can't be set through this path.
-                    if (value == null || value.Equals(newValue))
+                    if (Equals(value, newValue))
                         return;
                 }
 
@@ -349,7 +347,7 @@ namespace Inner_Common
                 if (ex.OldItems[0].Equals(ex.NewItems[0])) return;
 
                 ConfigsKeyAttribute ck = pi.GetCustomAttribute<ConfigsKeyAttribute>();
-                var str = JsonConvert.SerializeObject(oc);
+                var str = JsonConvert.SerializeObject(pi.GetValue(this));
                 if (!serviceController.SDKService.SetProfile_SDK(ck.Key, str))
                 {
                     MessageBox.Show("config failue!", "Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation);
