@@ -23,5 +23,12 @@ namespace Inner_Common
         {
             this.DialogResult = true;
         }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.Title = TitleTip;
+            textInfoTextblock.Text = TextInfo;
+            confirmButton.Content = ButtonName;
+        }
     }
 }

@@ -60,6 +60,7 @@ namespace Inner_Common
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            errMsgTextblock.Text = ErrMsg;
             cntTimer = new System.Windows.Threading.DispatcherTimer();
             cntTimer.Interval = TimeSpan.FromSeconds(1);
             cntTimer.Tick += CntTimer_Tick;
