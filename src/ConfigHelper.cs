@@ -6,6 +6,7 @@ using System.ComponentModel.Composition;
 using System.Reflection;
 using System.Text;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Windows;
 
 namespace Inner_Common
@@ -333,18 +334,19 @@ namespace Inner_Common
         }
 
         /// <summary>
-        /// Saves the whole collection to the store whenever an element changes. If the store
-        /// rejects it, the old item is put back with the handlers detached so the restore does not
+        /// Saves the whole collection to the store whenever it changes. If the store rejects a
+        /// replace, the old item is put back with the handlers detached so the restore does not
         /// trigger another save.
         /// </summary>
         private void AppendCollectionChagedDelegate<T>(PropertyInfo pi, ObservableCollection<T> oc)
         {
-            
+            // A collection that is not set yet is hooked when LoadConfigs loads it.
+            if (oc == null) return;
             oc.CollectionChanged += (sender, ex) =>
             {
-                // Assumes a replace event; adds, removes and resets carry null OldItems or
-                // NewItems.
-                if (ex.OldItems[0].Equals(ex.NewItems[0])) return;
+                // A replace with an equal item changes nothing and is not saved; adds, removes,
+                // moves and resets are.
+                if (ex.Action == NotifyCollectionChangedAction.Replace && ex.OldItems[0].Equals(ex.NewItems[0])) return;
 
                 ConfigsKeyAttribute ck = pi.GetCustomAttribute<ConfigsKeyAttribute>();
                 var str = JsonConvert.SerializeObject(pi.GetValue(this));
@@ -355,9 +357,10 @@ namespace Inner_Common
                     var d = fieldInfo.GetValue(oc);
 
                     // Clearing the event field silences every subscriber, not just this handler,
-                    // until it is restored two lines below.
+                    // until it is restored below.
                     fieldInfo.SetValue(oc, null);
-                    oc[ex.OldStartingIndex] = ((T)ex.OldItems[0]);
+                    if (ex.Action == NotifyCollectionChangedAction.Replace)
+                        oc[ex.OldStartingIndex] = ((T)ex.OldItems[0]);
                     fieldInfo.SetValue(oc, d);
                     CallBack(pi.Name);
 

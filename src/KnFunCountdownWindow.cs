@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.ExceptionServices;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -11,6 +12,7 @@ namespace Inner_Common
     {
         private Action _Callback;
         private string errMsg;
+        private Exception _error;
         public System.Windows.Threading.DispatcherTimer cntTimer = null;
         /// <summary>
         /// Modal countdown dialog that runs the callback on a thread-pool thread and closes when
@@ -23,17 +25,27 @@ namespace Inner_Common
         }
         private void OnCompleted(IAsyncResult ar)
         {
+            // EndInvoke ends the call and rethrows what the callback threw; ShowDialog hands it on.
+            try
+            {
+                _Callback.EndInvoke(ar);
+            }
+            catch (Exception ex)
+            {
+                _error = ex;
+            }
             // The completion arrives on a worker thread, so Close must be marshalled to the UI
             // thread.
             this.Dispatcher.Invoke(() =>
             {
+                cntTimer.Stop();
                 Close();
             });
         }
 
         /// <summary>
         /// Centres the dialog on the main window, whose screen position comes from PointToScreen;
-        /// blocks until closed.
+        /// blocks until closed and rethrows what the callback threw if it finished by then.
         /// </summary>
         public static void ShowDialog(Action callback, string errMsg, int cnt)
         {
@@ -46,6 +58,8 @@ namespace Inner_Common
             wbox.Left = P.X + (mWindow.ActualWidth - wbox.Width) / 2;
             wbox.Top = P.Y + (mWindow.ActualHeight - wbox.Height) / 2;
             wbox.ShowDialog();
+            if (wbox._error != null)
+                ExceptionDispatchInfo.Capture(wbox._error).Throw();
         }
 
         public string ErrMsg { get => errMsg; set => errMsg = value; }

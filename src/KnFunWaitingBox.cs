@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.ExceptionServices;
 using System.Windows;
 
 namespace Inner_Common
@@ -9,6 +10,7 @@ namespace Inner_Common
     public partial class KnFunWaitingBox : Window
     {
         private Action _Callback;
+        private Exception _error;
         /// <summary>
         /// Reads and writes the label directly, so it must only be used after InitializeComponent,
         /// on the UI thread.
@@ -33,6 +35,15 @@ namespace Inner_Common
 
         private void OnCompleted(IAsyncResult ar)
         {
+            // EndInvoke ends the call and rethrows what the callback threw; ShowDialog hands it on.
+            try
+            {
+                _Callback.EndInvoke(ar);
+            }
+            catch (Exception ex)
+            {
+                _error = ex;
+            }
             this.Dispatcher.Invoke(() =>
             {
                 Close();
@@ -40,8 +51,8 @@ namespace Inner_Common
         }
 
         /// <summary>
-        /// Blocks the caller until the callback completes; the dialog is centred over the main
-        /// window.
+        /// Blocks the caller until the callback completes and rethrows what it threw; the dialog is
+        /// centred over the main window.
         /// </summary>
         public static void ShowDialog(Action callback, string mes)
         {
@@ -54,6 +65,8 @@ namespace Inner_Common
             wbox.Left = P.X + (mWindow.ActualWidth - wbox.Width) / 2;
             wbox.Top = P.Y + (mWindow.ActualHeight - wbox.Height) / 2;
             wbox.ShowDialog();
+            if (wbox._error != null)
+                ExceptionDispatchInfo.Capture(wbox._error).Throw();
         }
     }
 }

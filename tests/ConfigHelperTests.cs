@@ -25,7 +25,8 @@ namespace Inner_Common.Tests
         public float[][] m_FloatRows;
         public string m_Name;
         public ObservableCollection<int> m_Channels = new ObservableCollection<int> { 1 };
-        public ObservableCollection<float> m_Levels = new ObservableCollection<float> { 1f };
+        // Left unset: the constructor must not hook a collection that only LoadConfigs fills.
+        public ObservableCollection<float> m_Levels;
         public ObservableCollection<ObservableCollection<int>> m_IntTable;
         public ObservableCollection<ObservableCollection<float>> m_FloatTable;
 
