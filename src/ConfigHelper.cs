@@ -153,9 +153,8 @@ namespace Inner_Common
                             break;
                         case "ObservableCollection`1":
                             {
-                                var ccct = pi.PropertyType.GenericTypeArguments[0];
-                                var cccChildType = ccct.GenericTypeArguments[0].Name;
-                                switch (cccChildType)
+                                var innerChildType = pi.PropertyType.GenericTypeArguments[0].GenericTypeArguments[0].Name;
+                                switch (innerChildType)
                                 {
                                     case nameof(Int32):
                                         // Handlers go on each inner collection only; adding or
@@ -342,11 +341,11 @@ namespace Inner_Common
         {
             // A collection that is not set yet is hooked when LoadConfigs loads it.
             if (oc == null) return;
-            oc.CollectionChanged += (sender, ex) =>
+            oc.CollectionChanged += (sender, e) =>
             {
                 // A replace with an equal item changes nothing and is not saved; adds, removes,
                 // moves and resets are.
-                if (ex.Action == NotifyCollectionChangedAction.Replace && ex.OldItems[0].Equals(ex.NewItems[0])) return;
+                if (e.Action == NotifyCollectionChangedAction.Replace && e.OldItems[0].Equals(e.NewItems[0])) return;
 
                 ConfigsKeyAttribute ck = pi.GetCustomAttribute<ConfigsKeyAttribute>();
                 var str = JsonConvert.SerializeObject(pi.GetValue(this));
@@ -359,8 +358,8 @@ namespace Inner_Common
                     // Clearing the event field silences every subscriber, not just this handler,
                     // until it is restored below.
                     fieldInfo.SetValue(oc, null);
-                    if (ex.Action == NotifyCollectionChangedAction.Replace)
-                        oc[ex.OldStartingIndex] = ((T)ex.OldItems[0]);
+                    if (e.Action == NotifyCollectionChangedAction.Replace)
+                        oc[e.OldStartingIndex] = (T)e.OldItems[0];
                     fieldInfo.SetValue(oc, d);
                     CallBack(pi.Name);
 
