@@ -51,11 +51,11 @@ namespace Inner_Common
                         // At construction time this reads the property as the subclass has
                         // initialised it; a null value reaches the handler registration as null.
                         var ints = (ObservableCollection<int>)item.GetValue(this);
-                        AppendCollectionChagedDelegate(item, ints);
+                        AppendCollectionChangedDelegate(item, ints);
                         break;
                     case nameof(Single):
                         var floats = (ObservableCollection<float>)item.GetValue(this);
-                        AppendCollectionChagedDelegate(item, floats);
+                        AppendCollectionChangedDelegate(item, floats);
                         break;
                     // Nested collections are skipped here and only hooked when loaded in
                     // TryGetProfile.
@@ -140,14 +140,14 @@ namespace Inner_Common
                         case nameof(Int32):
                             {
                                 var ints = this.GetValue<ObservableCollection<Int32>>(ck);
-                                AppendCollectionChagedDelegate(pi, ints);
+                                AppendCollectionChangedDelegate(pi, ints);
                                 result = ints;
                             }
                             break;
                         case nameof(Single):
                             {
                                 var floats = this.GetValue<ObservableCollection<Single>>(ck);
-                                AppendCollectionChagedDelegate(pi, floats);
+                                AppendCollectionChangedDelegate(pi, floats);
                                 result = floats;
                             }
                             break;
@@ -163,7 +163,7 @@ namespace Inner_Common
                                         var ints = this.GetValue<ObservableCollection<ObservableCollection<Int32>>>(ck);
                                         foreach (var ic in ints)
                                         {
-                                            AppendCollectionChagedDelegate(pi, ic);
+                                            AppendCollectionChangedDelegate(pi, ic);
                                         }
                                         result = ints;
                                         break;
@@ -171,7 +171,7 @@ namespace Inner_Common
                                         var floats = this.GetValue<ObservableCollection<ObservableCollection<Single>>>(ck);
                                         foreach (var ic in floats)
                                         {
-                                            AppendCollectionChagedDelegate(pi, ic);
+                                            AppendCollectionChangedDelegate(pi, ic);
                                         }
                                         result = floats;
                                         break;
@@ -337,7 +337,7 @@ namespace Inner_Common
         /// replace, the old item is put back with the handlers detached so the restore does not
         /// trigger another save.
         /// </summary>
-        private void AppendCollectionChagedDelegate<T>(PropertyInfo pi, ObservableCollection<T> oc)
+        private void AppendCollectionChangedDelegate<T>(PropertyInfo pi, ObservableCollection<T> oc)
         {
             // A collection that is not set yet is hooked when LoadConfigs loads it.
             if (oc == null) return;
@@ -352,7 +352,7 @@ namespace Inner_Common
                 if (!serviceController.SDKService.SetProfile_SDK(ck.Key, str))
                 {
                     MessageBox.Show("config failue!", "Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                    var fieldInfo = GetEventInfor(oc, "CollectionChanged");
+                    var fieldInfo = GetEventField(oc, "CollectionChanged");
                     var d = fieldInfo.GetValue(oc);
 
                     // Clearing the event field silences every subscriber, not just this handler,
@@ -373,7 +373,7 @@ namespace Inner_Common
         /// Finds the compiler-generated backing field of an event by looking up a field with the
         /// event's name on the declaring type; returns null if there is none.
         /// </summary>
-        private FieldInfo GetEventInfor(object objectHasEvents,string eventName)
+        private FieldInfo GetEventField(object objectHasEvents,string eventName)
         {
             FieldInfo fieldInfo = null;
             EventInfo[] events = objectHasEvents.GetType().GetEvents(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
