@@ -23,13 +23,13 @@ namespace Inner_Common
         /// </summary>
         public WaveInfoEdit ConvertToEdit()
         {
-            WaveInfoEdit wore = new WaveInfoEdit("");
+            WaveInfoEdit waveInfoEdit = new WaveInfoEdit("");
             int i = 0;
             foreach (var item in WaveDataList)
             {
-                wore.WaveDataList[i++] = item.ConverterToWaveValue();
+                waveInfoEdit.WaveDataList[i++] = item.ConverterToWaveValue();
             }
-            return wore;
+            return waveInfoEdit;
         }
     }
 
@@ -211,9 +211,7 @@ namespace Inner_Common
         /// </summary>
         public WaveValue ConverterToWaveValue()
         {
-            
-            return new WaveValue(
-                )
+            return new WaveValue
             {
                 HeadType = this.HeadType,
                 HeadPos = this.HeadPos,
